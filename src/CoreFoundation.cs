@@ -1,3 +1,4 @@
+using System;
 using System.Runtime.InteropServices;
 namespace CoreFoundation
 {
@@ -153,6 +154,91 @@ namespace CoreFoundation
 		CFBoolean = 21,
 		CFNumber = 22,
 		CFDate = 256
+	}
+
+	#endregion
+
+	#region Native calls
+
+	/// <summary>
+	/// The calls into the native CoreFoundation library
+	/// </summary>
+	public static class CoreFoundation
+	{
+		public const uint kCFStringEncodingUTF8 = 0x08000100;
+
+		/// <summary>
+		/// Gives the native string handle for a .NET string
+		/// </summary>
+		public static IntPtr CFSTR (string text)
+		{
+			return CFStringCreateWithCString (IntPtr.Zero, text, kCFStringEncodingUTF8);
+		}
+
+		[DllImport ("CoreFoundation")]
+		public static extern CFTypeID CFGetTypeID (IntPtr cf);
+
+		[DllImport ("CoreFoundation")]
+		public static extern IntPtr CFStringCreateWithCString (IntPtr alloc, [MarshalAs (UnmanagedType.LPUTF8Str)] string cStr, uint encoding);
+		[DllImport ("CoreFoundation")]
+		public static extern int CFStringGetLength (IntPtr theString);
+		[DllImport ("CoreFoundation")]
+		[return: MarshalAs (UnmanagedType.I1)]
+		public static extern bool CFStringGetCString (IntPtr theString, IntPtr buffer, int bufferSize, uint encoding);
+
+		[DllImport ("CoreFoundation")]
+		public static extern IntPtr CFDataCreate (IntPtr alloc, IntPtr bytes, int length);
+		[DllImport ("CoreFoundation")]
+		public static extern int CFDataGetLength (IntPtr theData);
+		[DllImport ("CoreFoundation")]
+		public static extern IntPtr CFDataGetBytePtr (IntPtr theData);
+
+		[DllImport ("CoreFoundation")]
+		public static extern IntPtr CFDateCreate (IntPtr alloc, double at);
+		[DllImport ("CoreFoundation")]
+		public static extern CFComparisonResult CFDateCompare (IntPtr theDate, IntPtr otherDate, IntPtr context);
+		[DllImport ("CoreFoundation")]
+		public static extern IntPtr CFDateFormatterCreate (IntPtr alloc, IntPtr locale, CFDateFormatterStyle dateStyle, CFDateFormatterStyle timeStyle);
+		[DllImport ("CoreFoundation")]
+		public static extern void CFDateFormatterSetFormat (IntPtr formatter, IntPtr formatString);
+		[DllImport ("CoreFoundation")]
+		public static extern IntPtr CFDateFormatterCreateStringWithDate (IntPtr alloc, IntPtr formatter, IntPtr date);
+
+		[DllImport ("CoreFoundation")]
+		public static extern IntPtr CFNumberCreate (IntPtr alloc, CFNumberType theType, IntPtr valuePtr);
+		[DllImport ("CoreFoundation")]
+		public static extern CFNumberType CFNumberGetType (IntPtr number);
+		[DllImport ("CoreFoundation")]
+		[return: MarshalAs (UnmanagedType.I1)]
+		public static extern bool CFNumberGetValue (IntPtr number, CFNumberType theType, IntPtr valuePtr);
+		[DllImport ("CoreFoundation")]
+		[return: MarshalAs (UnmanagedType.I1)]
+		public static extern bool CFNumberIsFloatType (IntPtr number);
+		[DllImport ("CoreFoundation")]
+		public static extern CFComparisonResult CFNumberCompare (IntPtr number, IntPtr otherNumber, IntPtr context);
+
+		[DllImport ("CoreFoundation")]
+		public static extern IntPtr CFArrayCreateMutable (IntPtr alloc, int capacity, IntPtr callBacks);
+		[DllImport ("CoreFoundation")]
+		public static extern IntPtr CFArrayCreateMutableCopy (IntPtr alloc, int capacity, IntPtr theArray);
+		[DllImport ("CoreFoundation")]
+		public static extern int CFArrayGetCount (IntPtr theArray);
+		[DllImport ("CoreFoundation")]
+		public static extern void CFArrayAppendValue (IntPtr theArray, IntPtr value);
+		[DllImport ("CoreFoundation")]
+		public static extern void CFArrayAppendArray (IntPtr theArray, IntPtr otherArray, CFRange otherRange);
+		[DllImport ("CoreFoundation")]
+		public static extern void CFArrayInsertValueAtIndex (IntPtr theArray, int idx, IntPtr value);
+		[DllImport ("CoreFoundation")]
+		public static extern void CFArraySetValueAtIndex (IntPtr theArray, int idx, IntPtr value);
+		[DllImport ("CoreFoundation")]
+		public static extern void CFArrayRemoveValueAtIndex (IntPtr theArray, int idx);
+		[DllImport ("CoreFoundation")]
+		public static extern void CFArrayRemoveAllValues (IntPtr theArray);
+		[DllImport ("CoreFoundation")]
+		public static extern void CFArrayExchangeValuesAtIndices (IntPtr theArray, int idx1, int idx2);
+		[DllImport ("CoreFoundation")]
+		public static extern void CFArrayReplaceValues (IntPtr theArray, CFRange range, IntPtr[] newValues, int newCount);
 	}
 
 	#endregion
