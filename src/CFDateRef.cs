@@ -14,7 +14,7 @@ namespace CoreFoundation
 		{
 			// The native date is the number of seconds since 2001-01-01. For example, 2001-01-02
 			// 00:00 UTC gives 86400.
-			double value = (date.ToUniversalTime () - new System.DateTime (2001, 01, 01).ToUniversalTime ()).TotalSeconds;
+			double value = (date.ToUniversalTime () - new System.DateTime (2001, 01, 01, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
 			_Handle = CoreFoundation.CFDateCreate (IntPtr.Zero, value);
 		}
 
