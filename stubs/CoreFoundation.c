@@ -1,8 +1,8 @@
 /* A stand-in for the native CoreFoundation library, which these machines lack: only the functions
  * that the static class CoreFoundation (src/CoreFoundation.cs) declares, with its C types (CFIndex a
- * 32-bit int, Boolean one byte). The wrappers release nothing, so no object is ever freed.
+ * 32-bit int, Boolean one byte), and CFArrayGetValueAtIndex, which the tests declare to read items
+ * back. The wrappers release nothing, so no object is ever freed.
  * src/CoreFoundation.csproj builds it into libCoreFoundation.so. */
-#define _GNU_SOURCE
 #include <math.h>
 #include <stdio.h>
 #include <stdlib.h>
