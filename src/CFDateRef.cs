@@ -37,6 +37,7 @@ namespace CoreFoundation
 				// numeric parts in order.
 				CoreFoundation.CFDateFormatterSetFormat (formatter, CoreFoundation.CFSTR ("yyyy/MM/dd/HH/mm/ss"));
 					IntPtr dateString = CoreFoundation.CFDateFormatterCreateStringWithDate (IntPtr.Zero, formatter, _Handle);
+				CoreFoundation.CFRelease (formatter);
 				string [] date = new CFStringRef (dateString).ToString().Split('/');
 				int year = System.Convert.ToInt32(date[0]);
 				int month = System.Convert.ToInt32(date[1]);
@@ -72,6 +73,7 @@ namespace CoreFoundation
 			IntPtr formatter = CoreFoundation.CFDateFormatterCreate (IntPtr.Zero, IntPtr.Zero, CFDateFormatterStyle.kCFDateFormatterShortStyle, CFDateFormatterStyle.kCFDateFormatterShortStyle);
 			CoreFoundation.CFDateFormatterSetFormat (formatter, CoreFoundation.CFSTR (format));
 			IntPtr dateString = CoreFoundation.CFDateFormatterCreateStringWithDate (IntPtr.Zero, formatter, _Handle);
+			CoreFoundation.CFRelease (formatter);
 			return new CFStringRef (dateString).ToString ();
 		}
 	}

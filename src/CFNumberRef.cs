@@ -12,8 +12,6 @@ namespace CoreFoundation
 		/// </summary>
 		public CFNumberRef(object value)
 		{
-			// Eight bytes is enough for the largest accepted type, long or double.
-			IntPtr numberPtr = Marshal.AllocHGlobal (8);
 			byte[] number = null;
 			CFNumberType type;
 				if(value is long){
@@ -42,11 +40,12 @@ namespace CoreFoundation
 				}
 				else
 					throw new System.Exception("Erreur lors de la création du CFNumberRef");
+			// Eight bytes is enough for the largest accepted type, long or double.
+			IntPtr numberPtr = Marshal.AllocHGlobal (8);
 			Marshal.Copy(number, 0, numberPtr, number.Length);
-			// numberPtr is overwritten with the new handle, so the buffer allocated above is never
-			// freed.
-			numberPtr = CoreFoundation.CFNumberCreate (IntPtr.Zero, type, numberPtr);
-			_Handle = numberPtr;
+			// CFNumberCreate copies the value, so the buffer can be freed right after the call.
+			_Handle = CoreFoundation.CFNumberCreate (IntPtr.Zero, type, numberPtr);
+			Marshal.FreeHGlobal (numberPtr);
 		}
 
 		public  CFNumberRef(IntPtr handle)
@@ -81,8 +80,10 @@ namespace CoreFoundation
 						value = BitConverter.ToInt64(valueWithType, 0);
 						break;
 					case CFNumberType.kCFNumberSInt32Type:
-					// kCFNumberIntType is read as a 32-bit value, like SInt32.
+					// kCFNumberIntType and kCFNumberCFIndexType (CFIndex is 32-bit here, as in CFRange)
+					// are read as 32-bit values, like SInt32.
 					case CFNumberType.kCFNumberIntType:
+					case CFNumberType.kCFNumberCFIndexType:
 						value = BitConverter.ToInt32(valueWithType, 0);
 						break;
 					case CFNumberType.kCFNumberSInt16Type:
@@ -95,8 +96,6 @@ namespace CoreFoundation
 						break;
 					case CFNumberType.kCFNumberFloat32Type:
 					case CFNumberType.kCFNumberFloatType:
-					// CFIndexType is read as a 4-byte float.
-					case CFNumberType.kCFNumberCFIndexType:
 						value = BitConverter.ToSingle(valueWithType, 0);
 						break;
 					default:

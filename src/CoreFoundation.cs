@@ -35,10 +35,10 @@ namespace CoreFoundation
 	public struct CFGregorianDate
 	{
 		public int year;
-		public short month;
-		public short day;
-		public short hour;
-		public short minute;
+		public sbyte month;
+		public sbyte day;
+		public sbyte hour;
+		public sbyte minute;
 		public double second;
 	};
 
@@ -177,6 +177,8 @@ namespace CoreFoundation
 
 		[DllImport ("CoreFoundation")]
 		public static extern CFTypeID CFGetTypeID (IntPtr cf);
+		[DllImport ("CoreFoundation")]
+		public static extern void CFRelease (IntPtr cf);
 
 		[DllImport ("CoreFoundation")]
 		public static extern IntPtr CFStringCreateWithCString (IntPtr alloc, [MarshalAs (UnmanagedType.LPUTF8Str)] string cStr, uint encoding);

@@ -1,7 +1,8 @@
 /* A stand-in for the native CoreFoundation library, which these machines lack: only the functions
  * that the static class CoreFoundation (src/CoreFoundation.cs) declares, with its C types (CFIndex a
  * 32-bit int, Boolean one byte), and CFArrayGetValueAtIndex, which the tests declare to read items
- * back. The wrappers release nothing, so no object is ever freed.
+ * back. The wrappers release only the date formatters that they make, so no other object is ever
+ * freed.
  * src/CoreFoundation.csproj builds it into libCoreFoundation.so. */
 #include <math.h>
 #include <stdio.h>
@@ -40,6 +41,12 @@ static int compare (double a, double b)
 int CFGetTypeID (const CFObject *cf)
 {
 	return cf->type;
+}
+
+/* Frees the object at once, as nothing else holds it: a formatter owns nothing beside itself. */
+void CFRelease (CFObject *cf)
+{
+	free (cf);
 }
 
 /* Strings keep their text as UTF-8, the encoding that the wrappers pass. */

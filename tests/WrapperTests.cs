@@ -91,6 +91,16 @@ namespace CoreFoundation.Tests
 		}
 
 		[Fact]
+		public void IndexTypeComesBackAsInteger ()
+		{
+			IntPtr value = Marshal.AllocHGlobal (4);
+			Marshal.WriteInt32 (value, 42);
+			CFNumberRef index = new CFNumberRef (CoreFoundation.CFNumberCreate (IntPtr.Zero, CFNumberType.kCFNumberCFIndexType, value));
+			Marshal.FreeHGlobal (value);
+			Assert.Equal (42, index.Value);
+		}
+
+		[Fact]
 		public void OtherTypeThrows ()
 		{
 			Assert.Throws<Exception> (() => new CFNumberRef (1.5m));
