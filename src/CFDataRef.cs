@@ -21,7 +21,7 @@ namespace CoreFoundation
 			}
 			// CFDataCreate copies the bytes, so the buffer can be freed right after the call.
 			Marshal.FreeHGlobal (dataPtr);
-			if (_Handle == null || _Handle == IntPtr.Zero || CoreFoundation.CFGetTypeID (_Handle) != CFTypeID.CFData) {
+			if (_Handle == IntPtr.Zero || CoreFoundation.CFGetTypeID (_Handle) != CFTypeID.CFData) {
 				throw new System.Exception ("Erreur lors de la création du CFDataRef");
 			}
 		}
@@ -38,7 +38,7 @@ namespace CoreFoundation
 				
 			}
 			Marshal.FreeHGlobal (dataPtr);
-			if (_Handle == null || _Handle == IntPtr.Zero || CoreFoundation.CFGetTypeID (_Handle) != CFTypeID.CFData) {
+			if (_Handle == IntPtr.Zero || CoreFoundation.CFGetTypeID (_Handle) != CFTypeID.CFData) {
 				throw new System.Exception ("Erreur lors de la création du CFDataRef");
 
 			}
@@ -47,7 +47,7 @@ namespace CoreFoundation
 		public CFDataRef(IntPtr handle)
 		{
 			this._Handle = handle; 
-			if (_Handle == null || _Handle == IntPtr.Zero || CoreFoundation.CFGetTypeID (_Handle) != CFTypeID.CFData) {
+			if (_Handle == IntPtr.Zero || CoreFoundation.CFGetTypeID (_Handle) != CFTypeID.CFData) {
 				throw new System.Exception ("Erreur lors de la création du CFDataRef");
 			}
 		}

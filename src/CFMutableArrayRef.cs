@@ -46,7 +46,7 @@ namespace CoreFoundation
 			catch{
 
 			}
-			if (_Handle == null || _Handle == IntPtr.Zero || CoreFoundation.CFGetTypeID (_Handle) != CFTypeID.CFArray) {
+			if (_Handle == IntPtr.Zero || CoreFoundation.CFGetTypeID (_Handle) != CFTypeID.CFArray) {
 				throw new System.Exception ("Erreur lors de la création du CFMutableArrayRef");
 			}
 		}
