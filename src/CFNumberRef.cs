@@ -41,7 +41,7 @@ namespace CoreFoundation
 				else
 					throw new System.Exception("Erreur lors de la création du CFNumberRef");
 			// Eight bytes is enough for the largest accepted type, long or double.
-			IntPtr numberPtr = Marshal.AllocHGlobal (8);
+			IntPtr numberPtr = Marshal.AllocHGlobal (sizeof (long));
 			Marshal.Copy(number, 0, numberPtr, number.Length);
 			// CFNumberCreate copies the value, so the buffer can be freed right after the call.
 			_Handle = CoreFoundation.CFNumberCreate (IntPtr.Zero, type, numberPtr);
@@ -69,7 +69,7 @@ namespace CoreFoundation
 			get{
 				CFNumberType type = CoreFoundation.CFNumberGetType(_Handle);
 				// The buffer is 8 bytes because every type read below fits in a long.
-				IntPtr buffer = Marshal.AllocHGlobal(8);
+				IntPtr buffer = Marshal.AllocHGlobal(sizeof(long));
 				CoreFoundation.CFNumberGetValue(_Handle, type, buffer);
 				byte[] valueWithType = new byte[sizeof(long)];
 				Marshal.Copy(buffer, valueWithType, 0, sizeof(long)); 
