@@ -71,32 +71,32 @@ namespace CoreFoundation
 				// The buffer is 8 bytes because every type read below fits in a long.
 				IntPtr buffer = Marshal.AllocHGlobal(sizeof(long));
 				CoreFoundation.CFNumberGetValue(_Handle, type, buffer);
-				byte[] valueWithType = new byte[sizeof(long)];
-				Marshal.Copy(buffer, valueWithType, 0, sizeof(long)); 
+				byte[] bytes = new byte[sizeof(long)];
+				Marshal.Copy(buffer, bytes, 0, sizeof(long)); 
 				Marshal.FreeHGlobal(buffer);
 				object value = null;
 				switch(type){
 					case CFNumberType.kCFNumberSInt64Type:
-						value = BitConverter.ToInt64(valueWithType, 0);
+						value = BitConverter.ToInt64(bytes, 0);
 						break;
 					case CFNumberType.kCFNumberSInt32Type:
 					// kCFNumberIntType and kCFNumberCFIndexType (CFIndex is 32-bit here, as in CFRange)
 					// are read as 32-bit values, like SInt32.
 					case CFNumberType.kCFNumberIntType:
 					case CFNumberType.kCFNumberCFIndexType:
-						value = BitConverter.ToInt32(valueWithType, 0);
+						value = BitConverter.ToInt32(bytes, 0);
 						break;
 					case CFNumberType.kCFNumberSInt16Type:
 					case CFNumberType.kCFNumberShortType:
-						value = BitConverter.ToInt16(valueWithType, 0);
+						value = BitConverter.ToInt16(bytes, 0);
 						break;
 					case CFNumberType.kCFNumberFloat64Type:
 					case CFNumberType.kCFNumberDoubleType:
-						value = BitConverter.ToDouble(valueWithType, 0);
+						value = BitConverter.ToDouble(bytes, 0);
 						break;
 					case CFNumberType.kCFNumberFloat32Type:
 					case CFNumberType.kCFNumberFloatType:
-						value = BitConverter.ToSingle(valueWithType, 0);
+						value = BitConverter.ToSingle(bytes, 0);
 						break;
 					default:
 						throw new System.Exception("CFNumberType non implenté : "+type);
