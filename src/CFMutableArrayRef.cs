@@ -167,11 +167,11 @@ namespace CoreFoundation
 		{
 			// Only the native handles are passed across, so the managed wrappers must stay alive
 			// while the array is in use.
-			IntPtr[] ptr = new IntPtr[newValues.Length];
+			IntPtr[] handles = new IntPtr[newValues.Length];
 			for (int i = 0; i < newValues.Length; i++) {
-				ptr [i] = newValues [i]._Handle;
+				handles [i] = newValues [i]._Handle;
 			}
-			CoreFoundation.CFArrayReplaceValues (_Handle, range, ptr, newCount);
+			CoreFoundation.CFArrayReplaceValues (_Handle, range, handles, newCount);
 		}
 
 		/// <summary>
