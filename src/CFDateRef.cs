@@ -32,13 +32,9 @@ namespace CoreFoundation
 		/// </summary>
 		public DateTime Value {
 			get{
-				IntPtr formatter = CoreFoundation.CFDateFormatterCreate (IntPtr.Zero, IntPtr.Zero, CFDateFormatterStyle.kCFDateFormatterShortStyle, CFDateFormatterStyle.kCFDateFormatterShortStyle);
 				// The pattern puts slashes between every field, so Split('/') yields exactly six
 				// numeric parts in order.
-				CoreFoundation.CFDateFormatterSetFormat (formatter, CoreFoundation.CFSTR ("yyyy/MM/dd/HH/mm/ss"));
-					IntPtr dateString = CoreFoundation.CFDateFormatterCreateStringWithDate (IntPtr.Zero, formatter, _Handle);
-				CoreFoundation.CFRelease (formatter);
-				string [] date = new CFStringRef (dateString).ToString().Split('/');
+				string [] date = ToString ("yyyy/MM/dd/HH/mm/ss").Split('/');
 				int year = System.Convert.ToInt32(date[0]);
 				int month = System.Convert.ToInt32(date[1]);
 				int day = System.Convert.ToInt32(date[2]);
